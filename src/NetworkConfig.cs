@@ -504,6 +504,7 @@ namespace EvteVel
             this.newToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.N)));
             this.newToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
             this.newToolStripMenuItem.Text = "&New";
+            this.newToolStripMenuItem.Click += new System.EventHandler(this.newToolStripMenuItem_Click);
             // 
             // openToolStripMenuItem
             // 
@@ -1123,6 +1124,15 @@ namespace EvteVel
 					routesListView.AutoResizeColumns(ColumnHeaderAutoResizeStyle.HeaderSize);
 				}
 			}
+		}
+
+		private void newToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			// An empty DHCP configuration with both services clears the form, and Form1_Load then
+			// adds the default NTP servers and the default file as at start.
+			PopulateForm(new CALDEZO.Packager.NetworkConfig { DHCP = true, mDNS = true, NTP = true });
+			errorProvider1.Clear();
+			Form1_Load(sender, e);
 		}
 
 		private void closeButton_Click(object sender, EventArgs e)
