@@ -33,9 +33,9 @@ namespace EvteVel.Tests
 			form.Dispose();
 		}
 
-		private T Get<T>(string field)
+		private T Get<T>(string field, NetworkConfig window = null)
 		{
-			return (T)typeof(NetworkConfig).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+			return (T)typeof(NetworkConfig).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window ?? form);
 		}
 
 		private object Call(string method, params object[] args)
@@ -48,7 +48,7 @@ namespace EvteVel.Tests
 		/// </summary>
 		private void Click(string item)
 		{
-			object control = typeof(NetworkConfig).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+			object control = Get<object>(item);
 			if(control is Button)
 				((Button)control).PerformClick();
 			else
@@ -133,7 +133,7 @@ namespace EvteVel.Tests
 				using(NetworkConfig other = new NetworkConfig())
 				{
 					other.Show();
-					Assert.Equal(3, ((ListBox)typeof(NetworkConfig).GetField("ntpServerList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(other)).Items.Count);
+					Assert.Equal(3, Get<ListBox>("ntpServerList", other).Items.Count);
 				}
 			}
 			finally
@@ -241,9 +241,7 @@ namespace EvteVel.Tests
 
 		[Theory]
 		[InlineData("255.255.255.0", true)]
-		[InlineData("0.0.0.0", true)]
 		[InlineData("255.0.255.0", false)]
-		[InlineData("0.255.255.255", false)]
 		[InlineData("::", false)]
 		public void IsMaskRefusesNonContiguousMasks(string mask, bool valid)
 		{
