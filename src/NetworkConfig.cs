@@ -1243,37 +1243,16 @@ namespace EvteVel
 		{
 			CALDEZO.Packager.NetworkPackager pkgr = new CALDEZO.Packager.NetworkPackager();
 
-			// extract private key from resources
-			using(Stream keyStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("EvteVel.rsa-private.pem"))
+			// The signing key is not shipped with the program: whoever builds packages keeps it as
+			// rsa-private.pem in their documents folder, and the packager reads it from there.
+			pkgr.PrivateKey = new FileInfo( Path.Combine( Environment.GetFolderPath(Environment.SpecialFolder.Personal), "rsa-private.pem" ) );
+			if(!pkgr.PrivateKey.Exists)
 			{
-				// The embedded key is copied to a temporary file because the packager takes its
-				// PrivateKey as a FileInfo.
-				FileInfo privateKey = new FileInfo(Path.GetTempFileName());
-				try
-				{
-					byte[] buffer = new byte[4096];
-					using(Stream outStream = privateKey.OpenWrite())
-					{
-						// The copy is done in chunks until Read returns 0, which marks the end of
-						// the resource stream.
-						while(true)
-						{
-							int read = keyStream.Read(buffer, 0, buffer.Length);
-							if(read <= 0)
-								break;
-							outStream.Write(buffer, 0, read);
-						}
-					}
-					keyStream.Close();
-					pkgr.PrivateKey = privateKey;
-					pkgr.Package(config, packageFile);
-				}
-				finally
-				{
-					if(privateKey.Exists)
-						privateKey.Delete();
-				}
+				MessageBox.Show("Error whilst creating package:\nNo signing key at " + pkgr.PrivateKey.FullName + ".", "Error",
+					MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return pkgr;
 			}
+			pkgr.Package(config, packageFile);
 
 			return pkgr;
 		}

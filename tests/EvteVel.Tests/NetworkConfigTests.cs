@@ -8,7 +8,8 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using Org.BouncyCastle.Crypto.Parameters;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.OpenSsl;
 using Org.BouncyCastle.Security;
 using Xunit;
@@ -57,7 +58,7 @@ namespace EvteVel.Tests
 
 		/// <summary>
 		/// Clicks a button whose handler opens a dialog, then fills the dialog's text boxes and
-		/// presses OK, or presses Cancel when no text is given.
+		/// presses OK, or presses Cancel (OK where there is none) when no text is given.
 		/// </summary>
 		private static void Answer<T>(Action click, params string[] texts) where T : Form
 		{
@@ -72,7 +73,7 @@ namespace EvteVel.Tests
 					TextBox[] boxes = dialog.Controls.OfType<TextBox>().OrderBy(box => box.TabIndex).ToArray();
 					for(int i = 0; i < texts.Length; i++)
 						boxes[i].Text = texts[i];
-					((Button)(texts.Length > 0 ? dialog.AcceptButton : dialog.CancelButton)).PerformClick();
+					((Button)(texts.Length > 0 ? dialog.AcceptButton : dialog.CancelButton ?? dialog.AcceptButton)).PerformClick();
 				};
 				timer.Start();
 				click();
@@ -249,11 +250,25 @@ namespace EvteVel.Tests
 		}
 
 		[Fact]
-		public void CreatePackageWritesASignedPackage()
+		public void CreatePackageSignsWithTheUsersKeyAndRefusesWithoutOne()
 		{
+			Assert.Null(typeof(NetworkConfig).Assembly.GetManifestResourceStream("EvteVel.rsa-private.pem"));
+			string keyPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "rsa-private.pem");
+			Assert.False(File.Exists(keyPath), "a signing key of this user's is in the way");
 			string path = Path.GetTempFileName();
+			File.Delete(path);
 			try
 			{
+				Answer<Form>(() => Call("PackageNetConfig", StaticConfig(), new FileInfo(path)));
+				Assert.False(File.Exists(path));
+
+				RsaKeyPairGenerator generator = new RsaKeyPairGenerator();
+				generator.Init(new KeyGenerationParameters(new SecureRandom(), 2048));
+				AsymmetricCipherKeyPair key = generator.GenerateKeyPair();
+				using(StreamWriter writer = new StreamWriter(keyPath))
+				{
+					new PemWriter(writer).WriteObject(key);
+				}
 				Call("PackageNetConfig", StaticConfig(), new FileInfo(path));
 				using(ZipArchive archive = ZipFile.OpenRead(path))
 				{
@@ -261,13 +276,8 @@ namespace EvteVel.Tests
 					byte[] signature = new BinaryReader(archive.GetEntry("network.netcfg.sig").Open()).ReadBytes(1 << 20);
 					Assert.Equal(StaticConfig().ToString(), Encoding.UTF8.GetString(data));
 
-					RsaPrivateCrtKeyParameters key;
-					using(StreamReader reader = new StreamReader(typeof(NetworkConfig).Assembly.GetManifestResourceStream("EvteVel.rsa-private.pem")))
-					{
-						key = (RsaPrivateCrtKeyParameters)new PemReader(reader).ReadObject();
-					}
 					var verifier = SignerUtilities.GetSigner("SHA256withRSA");
-					verifier.Init(false, new RsaKeyParameters(false, key.Modulus, key.PublicExponent));
+					verifier.Init(false, key.Public);
 					verifier.BlockUpdate(data, 0, data.Length);
 					Assert.True(verifier.VerifySignature(signature));
 				}
@@ -275,6 +285,7 @@ namespace EvteVel.Tests
 			finally
 			{
 				File.Delete(path);
+				File.Delete(keyPath);
 			}
 		}
 
