@@ -738,13 +738,13 @@ namespace EvteVel
 		{
 			CALDEZO.Packager.NetworkConfig config = new CALDEZO.Packager.NetworkConfig();
 			// track overall validity
-			bool formValid = false;
+			bool formInvalid = false;
 
 			// DHCP options
 			if(!IsDhcpSelectValid())
 			{
 				errorProvider1.SetError(dhcpOnlyRadioButton, "Select one option");
-				formValid = true;
+				formInvalid = true;
 			}
 			else
 			{
@@ -760,7 +760,7 @@ namespace EvteVel
 				if(!IsIPAddressValid())
 				{
 					errorProvider1.SetError(ipAddressText, "Invalid IP address");
-					formValid = true;
+					formInvalid = true;
 				}
 				else
 				{
@@ -770,7 +770,7 @@ namespace EvteVel
 				if(!IsNetmaskValid())
 				{
 					errorProvider1.SetError(maskText, "Invalid network mask");
-					formValid = true;
+					formInvalid = true;
 				}
 				else
 				{
@@ -780,7 +780,7 @@ namespace EvteVel
 				if(!IsBroadcastValid())
 				{
 					errorProvider1.SetError(broadcastText, "Invalid broadcast address");
-					formValid = true;
+					formInvalid = true;
 				}
 				else
 				{
@@ -795,7 +795,7 @@ namespace EvteVel
 				if(!IsGatewayValid())
 				{
 					errorProvider1.SetError(gatewayText, "Invalid gateway address");
-					formValid = true;
+					formInvalid = true;
 				}
 				else
 				{
@@ -823,7 +823,7 @@ namespace EvteVel
 					else
 					{
 						errorProvider1.SetError(routesListView, String.Format("Invalid route to {0}/{1}", item.Text, item.SubItems[1].Text));
-						formValid = true;
+						formInvalid = true;
 						// we don't need to loop through more routes
 						break;
 					}
@@ -868,7 +868,7 @@ namespace EvteVel
 				config.NTPServers = null;
 			}
 
-			if(formValid)
+			if(formInvalid)
 				return null;
 
 			return config;
